@@ -31,7 +31,7 @@ public static class Play
     public static void Escape() { Program.Command(new[] { "key", "Escape" }); }
     public static void Wait(float seconds) { Engine.Run(seconds); }
     public static List<string> Screen() { return Program.Screen(); }
-    public static bool Shows(string text) { return Screen().Any(l => l.Contains("\"" + text + "\"")); }
+    public static bool Shows(string text) { return Screen().Any(l => l.Contains("\"" + text.Replace("\n", "\\n") + "\"")); }
     public static T Find<T>(string name) where T : class { return GameObject.Find(name).GetComponent<T>(); }
     public static IEnumerable<string> Errors { get { return Engine.Log.Where(l => l.StartsWith("Error")); } }
 }

@@ -35,6 +35,9 @@ namespace UnityEngine
         public static Texture2D CursorTexture { get; internal set; }
         public static float RealTime { get; private set; }
 
+        /// <summary>Every object that stands, scene objects and assets alike.</summary>
+        public static IEnumerable<GameObject> Objects { get { return objects.Where(o => !o.destroyed); } }
+
         internal static void Write(string line) { Log.Add(line); Output(line); }
 
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
