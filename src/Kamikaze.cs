@@ -119,7 +119,7 @@ public class Kamikaze : MonoBehaviour
 			if(other.tag == "Base") {
 				// SendMessageUpwards lets a receiver on any parent of the hit collider handle the
 				// damage.
-				other.SendMessageUpwards( "GotHit", 200, SendMessageOptions.DontRequireReceiver );
+				other.SendMessageUpwards( "GotHit", 200f, SendMessageOptions.DontRequireReceiver );
 				Explode();
 			}
 			if(other.tag == "Shield") {
@@ -127,9 +127,9 @@ public class Kamikaze : MonoBehaviour
 				// An immune shield only registers a hit; otherwise the building takes the full 200
 				// as if unshielded.
 				if(otherShield.immune)
-					other.SendMessageUpwards( "HitShield", 0, SendMessageOptions.DontRequireReceiver );
+					other.SendMessageUpwards( "HitShield", 0f, SendMessageOptions.DontRequireReceiver );
 				else
-					other.SendMessageUpwards( "GotHit", 200, SendMessageOptions.DontRequireReceiver );
+					other.SendMessageUpwards( "GotHit", 200f, SendMessageOptions.DontRequireReceiver );
 				Explode();
 			}
 			if(other.tag == "Ground") {

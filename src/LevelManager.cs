@@ -1487,19 +1487,19 @@ public class LevelManager : MonoBehaviour
 	}
 	public void AdjustAmmo()
 	{
-		buildingsHolder.transform.BroadcastMessage("AdjustAmmo",baseAmmoCapacity,SendMessageOptions.DontRequireReceiver);
+		buildingsHolder.transform.BroadcastMessage("AdjustAmmo",(int)baseAmmoCapacity,SendMessageOptions.DontRequireReceiver);
 	}
 	public void AdjustAmmoCapacity()
 	{
-		buildingsHolder.transform.BroadcastMessage("AdjustAmmoCapacity",baseAmmoCapacity,SendMessageOptions.DontRequireReceiver);
+		buildingsHolder.transform.BroadcastMessage("AdjustAmmoCapacity",(int)baseAmmoCapacity,SendMessageOptions.DontRequireReceiver);
 	}
 	public void RemoveAmmo()
 	{
-		buildingsHolder.transform.BroadcastMessage("RemoveAmmo",baseAmmoCapacity,SendMessageOptions.DontRequireReceiver);
+		buildingsHolder.transform.BroadcastMessage("RemoveAmmo",(int)baseAmmoCapacity,SendMessageOptions.DontRequireReceiver);
 	}
 	public void AddAmmo()
 	{
-		buildingsHolder.transform.BroadcastMessage("AddAmmo",baseAmmoCapacity,SendMessageOptions.DontRequireReceiver);
+		buildingsHolder.transform.BroadcastMessage("AddAmmo",(int)baseAmmoCapacity,SendMessageOptions.DontRequireReceiver);
 	}
 	public void ActivateBonusSlow()
 	{

@@ -27,6 +27,25 @@ public static class Play
         Engine.Frame();
     }
 
+    /// <summary>"Game" as the base editor's start reaches it, with the tips off unless saved on.</summary>
+    public static LevelManager Game(params (string, object)[] saved)
+    {
+        Start("Main Menu", saved.Concat(new (string, object)[] { ("playCount", 2), ("showTips", 0) }).GroupBy(s => s.Item1).Select(g => g.First()).ToArray());
+        Click(100, 200);
+        Click(707, 238);
+        Assert.Equal("Game", Engine.Scene);
+        return Level;
+    }
+
+    public static LevelManager Level { get { return Camera.main.GetComponent<LevelManager>(); } }
+
+    /// <summary>Clicks where a point of the battlefield shows on the screen.</summary>
+    public static void ClickAt(Vector3 world)
+    {
+        Vector3 v = Camera.main.WorldToViewportPoint(world);
+        Click(v.x * 800, (1 - v.y) * 450);
+    }
+
     public static void Click(float x, float y) { Program.Command(new[] { "click", x.ToString(), y.ToString() }); }
     public static void Escape() { Program.Command(new[] { "key", "Escape" }); }
     public static void Wait(float seconds) { Engine.Run(seconds); }

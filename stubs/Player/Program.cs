@@ -72,10 +72,11 @@ public static class Program
                 lines.Add(string.Format(CultureInfo.InvariantCulture, "{0} \"{1}\" at ({2:0}, {3:0})", holder, t.name, v.x * 800, (1 - v.y) * 450));
             }
         }
-        foreach (GameObject holder in new[] { GameObject.Find("_Center Texts"), GameObject.Find("_Coin Texts") })
-            if (holder != null)
-                foreach (GUIText text in holder.GetComponent<Transform>().GetComponentsInChildren<GUIText>())
-                    lines.Add("text \"" + text.text + "\"");
+        foreach (GameObject o in Engine.Objects.Where(o => o.activeInHierarchy))
+        {
+            GUIText text = o.GetComponent<GUIText>();
+            if (text != null && text.enabled && text.text != string.Empty) lines.Add("text \"" + text.text + "\"");
+        }
         return lines;
     }
 }
