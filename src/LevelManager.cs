@@ -1359,7 +1359,7 @@ public class LevelManager : MonoBehaviour
 								                        return x.distanceToTarget.CompareTo(y.distanceToTarget);
 								                });
 								temp=launchers[0];
-								if(temp.ammoCount>0)
+								if(temp.ammoCount>0||bonusAmmoActive)
 								{
 									temp.SendMessage("Fire",hit1.point,SendMessageOptions.DontRequireReceiver);
 									if(bonusTeslaActive&&teslaAmmo>0)
