@@ -22,6 +22,10 @@ public class BuildingTests
         Play.Wait(0.1f);
         Assert.Equal(20f, level.reloadRate);
         Assert.True(Play.Shows("Reload Rate Reduced"));
+        Transform[] texts = GameObject.Find("_Center Texts").transform.GetComponentsInChildren<Transform>().Skip(1).ToArray();
+        Assert.Equal(0.08f, texts[3].position.y - texts[2].position.y, 3);
+        Play.Wait(3);
+        Assert.False(Play.Shows("Reload Rate Reduced"));
         EnemyTests.Slot(level, 1).GotHit(1000);
         Play.Wait(0.1f);
         Assert.Equal(new[] { 30f }, level.launchers.Select(Capacity));

@@ -14,7 +14,7 @@ public static class Program
     public static int Main()
     {
         Engine.Output = Console.WriteLine;
-        Engine.Reset(Environment.GetEnvironmentVariable("PLAYERPREFS_FILE") ?? "playerprefs.txt");
+        Engine.Reset();
         Scenes.Register();
         Engine.LoadScene("Main Menu");
         Engine.Frame();

@@ -46,9 +46,10 @@ namespace UnityEngine
         public static GameObject Asset(GameObject go) { go.asset = true; return go; }
 
         /// <summary>Clears every object, PlayerPrefs and the engine's own state, and reads PlayerPrefs
-        /// from the given file.</summary>
-        public static void Reset(string prefsFile)
+        /// from the given file, else from the one that PLAYERPREFS_FILE names (playerprefs.txt).</summary>
+        public static void Reset(string prefsFile = null)
         {
+            prefsFile = prefsFile ?? Environment.GetEnvironmentVariable("PLAYERPREFS_FILE") ?? "playerprefs.txt";
             foreach (GameObject o in objects) o.destroyed = true;
             objects.Clear(); coroutines.Clear(); destroys.Clear(); Log.Clear(); Drawn.Clear();
             frame = 0; pendingLevel = null; click = null; holdUntil = -1; escape = false; RealTime = 0;

@@ -53,8 +53,8 @@ namespace UnityEngine
         public static void LogError(object message) { Engine.Write("Error: " + message); }
     }
 
-    /// <summary>Saved values, kept in the file that Engine.Reset names (the player takes it from the
-    /// PLAYERPREFS_FILE environment variable).</summary>
+    /// <summary>Saved values, kept in the file that the PLAYERPREFS_FILE environment variable names
+    /// (or that Engine.Reset is given).</summary>
     public static class PlayerPrefs
     {
         static readonly Dictionary<string, object> values = new Dictionary<string, object>();
