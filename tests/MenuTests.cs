@@ -45,8 +45,8 @@ public class MenuTests
         Assert.Equal(0.1f, GameObject.Find("Music(Clone)").audio.volume, 2);
         Play.Click(132, 289);
         Play.Click(85, 392);
-        Assert.Equal(0.5f, PlayerPrefs.GetFloat("sfx"), 2);
-        Assert.Equal(0.1f, PlayerPrefs.GetFloat("music"), 2);
+        Assert.Equal(0.5f, PlayerPrefs.GetFloat("sfx", -1), 2);
+        Assert.Equal(0.1f, PlayerPrefs.GetFloat("music", -1), 2);
         Assert.Equal(0, PlayerPrefs.GetInt("showTips"));
         Assert.True(Play.Shows("PLAY"));
     }

@@ -294,11 +294,10 @@ namespace UnityEngine
             for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    bool serialized = f.IsPublic || f.IsDefined(typeof(SerializeField));
-                    if (!engineType && !serialized) continue;
+                    if (!engineType && !f.IsPublic) continue;
                     object v = f.GetValue(from);
                     bool plain = v == null || v is string || v.GetType().IsValueType || v is Object || v is Array;
-                    if (!plain && !serialized) continue;
+                    if (!plain && !f.IsPublic) continue;
                     f.SetValue(to, CopyValue(v, map));
                 }
         }
@@ -316,7 +315,4 @@ namespace UnityEngine
             return v;
         }
     }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SerializeField : Attribute { }
 }

@@ -49,7 +49,6 @@ namespace UnityEngine
         public string tag { get; set; }
         public int layer { get; set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;

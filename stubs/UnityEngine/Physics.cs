@@ -30,7 +30,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public Transform transform { get { return collider.transform; } }
-        public GameObject gameObject { get { return collider.gameObject; } }
     }
 
     public class Collider : Component

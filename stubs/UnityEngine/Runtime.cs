@@ -40,7 +40,6 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static string loadedLevelName { get { return Engine.Scene; } }
         public static void LoadLevel(string name) { Engine.pendingLevel = name; }
         public static void Quit() { Engine.QuitRequested = true; }
         /// <summary>Hands the script to the page that hosts the game; here it is only logged.</summary>
@@ -77,7 +76,6 @@ namespace UnityEngine
         public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { object v; return values.TryGetValue(key, out v) && v is int i ? i : defaultValue; }
-        public static float GetFloat(string key) { return GetFloat(key, 0); }
         public static float GetFloat(string key, float defaultValue) { object v; return values.TryGetValue(key, out v) && v is float f ? f : defaultValue; }
         public static void SetInt(string key, int value) { values[key] = value; }
         public static void SetFloat(string key, float value) { values[key] = value; }
