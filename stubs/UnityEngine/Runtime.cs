@@ -130,13 +130,11 @@ namespace UnityEngine
         public bool ignoreListenerPause, ignoreListenerVolume;
         public float panLevel = 1;
         float playingUntil = -1;
-        /// <summary>For the host: how many sounds this source has started.</summary>
-        public int PlayedCount { get; private set; }
 
         public bool isPlaying { get { return Engine.RealTime < playingUntil; } }
-        public void Play() { playingUntil = Engine.RealTime + (clip ? clip.length : 1); PlayedCount++; }
+        public void Play() { playingUntil = Engine.RealTime + (clip ? clip.length : 1); }
         public void Stop() { playingUntil = -1; }
-        public void PlayOneShot(AudioClip oneShot) { PlayedCount++; }
+        public void PlayOneShot(AudioClip oneShot) { }
     }
 
     // ---- what a renderer would draw ----
