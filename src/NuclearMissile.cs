@@ -28,9 +28,10 @@ public class NuclearMissile : Missle {
 	
 	public override void Explode()
 	{
+	   if(!alive) return;
 	   base.Explode();
 	   // The collider is spawned after base.Explode. The nuclear count increases in addition to
-	   // the missile count.
+	   // the missile count, once a missile.
 	   SpawnCollider();
 
        UserData.nuclearsDestroyed++;

@@ -35,10 +35,10 @@ public class BuildingTests
     [Fact]
     public void MinesPayAndTheLastGeneratorTakesTheShields()
     {
-        LevelManager level = Play.Game(("productionSpeedUpgrade", 1));
+        LevelManager level = Play.Game(("productionSpeedUpgrade", 1), ("productionOutputUpgrade", 2));
         Play.Wait(5.1f);
-        Assert.Equal(20, level.coins);
-        Assert.True(Play.Shows("+ 10M"));
+        Assert.Equal(12, level.coins);
+        Assert.True(Play.Shows("+ 6M"));
         Assert.Equal(5f, level.regenRate);
         Building generator = EnemyTests.Slot(level, 2);
         generator.GotHit(1000);
@@ -65,14 +65,15 @@ public class BuildingTests
     [Fact]
     public void AttractorDrawsTheMissilesAndPulses()
     {
-        LevelManager level = Play.Game(("Building0", 6));
-        level.attractChance = 9;
+        LevelManager level = Play.Game(("Building0", 6), ("attractorUpgrade", 5));
         Play.Wait(0.5f);
         AttractorTower attractor = level.buildingsHolder.GetComponentInChildren<AttractorTower>();
         Assert.InRange(attractor.beaconLight.intensity, 1, 5);
-        var m = (GameObject)Object.Instantiate(level.enemyPrefabs[0], new Vector3(50, 90, 0), Quaternion.identity);
+        var missiles = Enumerable.Range(0, 10).Select(i => (GameObject)Object.Instantiate(level.enemyPrefabs[0], new Vector3(50, 90, 0), Quaternion.identity)).ToList();
+        for (int i = 0; i < 10; i++) EnemyTests.Call(level, "SpawnKamikaze");
         Play.Wait(0.1f);
-        Assert.Same(attractor.transform, m.GetComponent<Missle>().target);
+        Assert.All(missiles, m => Assert.Same(attractor.transform, m.GetComponent<Missle>().target));
+        Assert.All(level.enemyHolder.GetComponentsInChildren<Kamikaze>(), k => Assert.Equal(-50f, k.transform.position.x));
         Play.Wait(1);
         Assert.InRange(attractor.beaconLight.intensity, 0, 4);
     }

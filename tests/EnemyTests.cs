@@ -31,7 +31,7 @@ public class EnemyTests
         return m.GetComponent<T>();
     }
 
-    static void Call(object o, string method) { o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, null); }
+    public static void Call(object o, string method) { o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, null); }
 
     [Fact]
     public void ShieldTakesHitsBeforeTheHullAndComesBackAfterItsCoolDown()
@@ -39,15 +39,15 @@ public class EnemyTests
         LevelManager level = Play.Game();
         Building mine = Slot(level, 0);
         Play.Wait(0.1f);
-        Fire<Missle>(level, 0, new Vector3(-50, 30, 0), new Vector3(-50, 5, 0));
+        Fire<Missle>(level, 0, new Vector3(-50, 25, 0), new Vector3(-50, 5, 0));
         Play.Wait(1.5f);
         Assert.InRange(Field(mine, "shield"), 175, 190);
         Assert.Equal(275f, Field(mine, "health"));
-        Fire<Missle>(level, 4, new Vector3(-50, 30, 0), new Vector3(-50, 5, 0));
+        Fire<Missle>(level, 4, new Vector3(-50, 25, 0), new Vector3(-50, 5, 0));
         Play.Wait(1.5f);
         Assert.True(mine.shieldDown);
         Assert.False(mine.shieldModel.collider.enabled, "DEBUG " + mine.shieldCooler + " " + Field(mine, "shield") + " " + mine.shieldModel.collider.isTrigger);
-        Fire<Missle>(level, 1, new Vector3(-50, 30, 0), new Vector3(-50, 5, 0));
+        Fire<Missle>(level, 1, new Vector3(-50, 25, 0), new Vector3(-50, 5, 0));
         Play.Wait(2);
         Assert.Equal(175f, Field(mine, "health"));
         Assert.True(mine.flames.isPlaying == false);
@@ -66,7 +66,7 @@ public class EnemyTests
     [Fact]
     public void NuclearMissileDropsAndItsTwoEnds()
     {
-        LevelManager level = Play.Game();
+        LevelManager level = Play.Game(("healthUpgrade", 5));
         Play.Wait(0.1f);
         var nuclear = (GameObject)Object.Instantiate(level.enemyPrefabs[2], new Vector3(0, 90, 0), Quaternion.identity);
         nuclear.transform.parent = level.missilesHolder;
@@ -75,24 +75,30 @@ public class EnemyTests
         Assert.Equal(90f, nuclear.transform.eulerAngles.x, 1);
         Object.Destroy(nuclear);
         GameObject shot = GameTests.Enemy(level, 2, new Vector3(0, 40, 0));
-        GameTests.Enemy(level, 0, new Vector3(12, 40, 0));
-        GameTests.Enemy(level, 0, new Vector3(-12, 40, 0));
+        GameTests.Enemy(level, 0, new Vector3(13, 40, 0));
+        GameTests.Enemy(level, 0, new Vector3(-13, 40, 0));
         Play.ClickAt(new Vector3(0, 40, 0));
         Play.Wait(2.5f);
         Assert.Equal(0, level.missilesHolder.childCount);
         Assert.Equal(10, level.coins);
         Assert.Equal(50, level.score);
         Assert.True(Play.Shows("2 Chain Hits"));
-        Building mine = Slot(level, 0);
-        Fire<NuclearMissile>(level, 2, new Vector3(-50, 30, 0), new Vector3(-50, 5, 0));
+        int count = UserData.nuclearsDestroyed;
+        NuclearMissile twice = GameTests.Enemy(level, 2, new Vector3(30, 60, 0)).GetComponent<NuclearMissile>();
+        twice.Explode();
+        twice.Explode();
+        Assert.Equal(count + 1, UserData.nuclearsDestroyed);
+        Assert.Single(LevelManager.collidersHolder.GetComponentsInChildren<MissileCollider>());
+        Building launcher = Slot(level, 1);
+        Fire<NuclearMissile>(level, 2, new Vector3(-25, 30, 0), new Vector3(-25, 5, 0));
         Play.Wait(3);
-        Assert.False(mine.alive);
+        Assert.False(launcher.alive);
         level.bonusImmuneActive = true;
         Building generator = Slot(level, 2);
         generator.SetImmuneShield();
         Fire<NuclearMissile>(level, 2, new Vector3(0, 30, 0), new Vector3(0, 5, 0));
         Play.Wait(3);
-        Assert.Equal(225f, Field(generator, "health"));
+        Assert.Equal(450f, Field(generator, "health"));
         Assert.Empty(Play.Errors);
     }
 
@@ -160,28 +166,28 @@ public class EnemyTests
     [Fact]
     public void KamikazeTakesTwoCounterHitsOrSixFlakAndGoesThroughShields()
     {
-        LevelManager level = Play.Game();
+        LevelManager level = Play.Game(("Building2", 5));
+        Play.Wait(1);
+        var flown = (GameObject)Object.Instantiate(level.kamikazePlane, level.kamikazeSpawns[0].position, level.kamikazeSpawns[0].rotation);
+        flown.transform.parent = level.enemyHolder;
+        Play.Wait(6);
+        Assert.Equal(1, UserData.kamikazesDestroyed);
+        Assert.Equal(25, level.coins);
+        Assert.Empty(Play.Errors);
+        level = Play.Game();
         Play.Wait(0.1f);
-        level.speedMultiplier = 0;
         Call(level, "SpawnKamikaze");
         Play.Wait(0.02f);
         Kamikaze k = level.enemyHolder.GetComponentInChildren<Kamikaze>();
-        Object.Instantiate(level.counterColliderPrefap, k.transform.position, Quaternion.identity);
-        Play.Wait(0.6f);
-        Assert.True(k.smoke.isPlaying);
-        Object.Instantiate(level.counterColliderPrefap, k.transform.position, Quaternion.identity);
-        Play.Wait(0.1f);
+        while (k.transform.position.z > 14) Play.Wait(0.02f);
+        Play.ClickAt(k.transform.position);
+        Play.Wait(0.22f);
+        Play.ClickAt(k.transform.position);
+        for (int i = 0; i < 50 && !k.smoke.isPlaying; i++) Play.Wait(0.02f);
+        Assert.Equal(0, level.score);
+        Play.Wait(1);
         Assert.Equal(150, level.score);
         Assert.Equal(25, level.coins);
-        Call(level, "SpawnKamikaze");
-        Play.Wait(0.02f);
-        k = level.enemyHolder.GetComponentInChildren<Kamikaze>();
-        for (int i = 0; i < 6; i++)
-        {
-            Object.Instantiate(level.bonusFlakCollider, k.transform.position, Quaternion.identity);
-            Play.Wait(0.4f);
-        }
-        Assert.Equal(300, level.score);
         level.speedMultiplier = 1;
         foreach (bool immune in new[] { false, true })
         {

@@ -42,7 +42,7 @@ public class GameTests
         Assert.Equal(24f, level.reloadRate, 3);
         Assert.Equal(72f, level.counterSpeed, 3);
         Assert.Equal(20f, level.bonusInterval);
-        Assert.Equal(4f, level.bonusCapacity);
+        Assert.Equal(6f, level.bonusCapacity);
         Assert.Equal(new[] { "28", "28" }, Launchers(level).Select(l => l.ammoDisplay.text));
         Play.Click(496, 316);
         Play.Click(400, 316);

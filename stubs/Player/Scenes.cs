@@ -216,7 +216,7 @@ public static class Scenes
             explosion = Explosion("Explosion"),
         };
         kit.scorePop.GetComponent<ScorePop>().duration = 0.5f;
-        kit.counterCollider = Burst<CounterCollider>("Counter Collider", "CounterHit", 3, 0.5f, kit).gameObject;
+        kit.counterCollider = Burst<CounterCollider>("Counter Collider", "CounterHit", 6, 0.5f, kit).gameObject;
 
         GameObject cam = Camera();
         cam.transform.position = new Vector3(0, 40, -78);
@@ -246,7 +246,7 @@ public static class Scenes
         for (int i = 0; i < 5; i++)
         {
             level.placeHolders[i] = Make("Slot" + i, null, slotX[i]).transform;
-            level.kamikazeSpawns[i] = Make("Kamikaze Spawn" + i, null, slotX[i], 5, 300).transform;
+            level.kamikazeSpawns[i] = Make("Kamikaze Spawn" + i, null, slotX[i], 11, 20).transform;
             level.kamikazeSpawns[i].rotation = Quaternion.Euler(0, 180, 0);
         }
         level.bomberSpawns = new Transform[2];
@@ -256,13 +256,13 @@ public static class Scenes
             level.bomberSpawns[i].rotation = Quaternion.Euler(0, 90, 0);
         }
 
-        level.attractChance = 2;
+        level.attractChance = 4;
         level.fireRate = 0.2f;
         level.baseAmmoCapacity = 30;
         level.reloadRate = 20;
         level.counterSpeed = 60;
         level.bonusInterval = 30;
-        level.bonusCapacity = 3;
+        level.bonusCapacity = 5;
         level.breakLength = 10;
         level.fadingTextPrefab = kit.fading;
         level.coinPopPrefab = kit.coinPop;
@@ -339,7 +339,7 @@ public static class Scenes
 
     static GameObject[] Enemies(Kit kit)
     {
-        NuclearMissile nuclear = Missile<NuclearMissile>("Nuclear Missile", kit, 8, 400, 400, 30);
+        NuclearMissile nuclear = Missile<NuclearMissile>("Nuclear Missile", kit, 8, 1500, 400, 30);
         nuclear.MissileColliderPrefab = Burst<MissileCollider>("Chain Collider", "CounterHit", 3, 1, kit).gameObject;
         SwarmMissle swarm = Missile<SwarmMissle>("Swarm Missile", kit, 10, 50, 75, 10);
         swarm.smallMissilePrefab = Missile<SmallMissle>("Small Missile", kit, 12, 25, 40, 5).gameObject;
@@ -391,12 +391,12 @@ public static class Scenes
     static GameObject KamikazePrefab(Kit kit)
     {
         GameObject go = Prefab("Kamikaze");
-        Box(go, new Vector3(4, 2, 6), Vector3.zero, "Enemy", true);
+        Box(go, new Vector3(8, 3, 6), Vector3.zero, "Enemy", true);
         go.AddComponent<AudioSource>();
         Kamikaze k = Blank(go.AddComponent<Kamikaze>());
         k.scoreValue = 150;
         k.coinValue = 25;
-        k.originalSpeed = 20;
+        k.originalSpeed = 1;
         k.explosion = kit.explosion;
         k.front = Make("Front", go.transform, 0, 0, 3).transform;
         k.smoke = Particles("Smoke", go.transform);
@@ -448,7 +448,7 @@ public static class Scenes
 
         AATower aa = Building<AATower>("AA Turret", 5, kit);
         aa.flakExpPrefab = Explosion("Flak Explosion");
-        aa.flakColliderPrefab = Burst<FlakCollider>("Flak Collider", "Flak", 2, 0.3f, kit).gameObject;
+        aa.flakColliderPrefab = Burst<FlakCollider>("Flak Collider", "Flak", 6, 0.3f, kit).gameObject;
         aa.fireRate = 2;
         aa.towerHead = Make("Tower Head", aa.transform, 0, 8).transform;
         aa.muzzles = new ParticleSystem[4];
@@ -476,7 +476,7 @@ public static class Scenes
 
         Mine mine = Building<Mine>("Mine", 1, kit);
         mine.productionRate = 10;
-        mine.productionAmount = 10;
+        mine.productionAmount = 2;
         mine.bonusPopPrefab = kit.minePop;
         mine.mineLight = LightOn(Make("Mine Light", mine.transform, 0, 10), 1);
         mine.progressBar = Make("Progress Bar", mine.transform).transform;
@@ -495,7 +495,7 @@ public static class Scenes
         b.buildingModel = Model(go.transform);
         GameObject shield = Make("Shield", go.transform);
         shield.transform.localScale = new Vector3(20, 20, 20);
-        Sphere(shield, 0.6f, "Shield", false).center = new Vector3(0, 0.25f, 0);
+        Sphere(shield, 0.375f, "Shield", false).center = new Vector3(0, 0.25f, 0);
         shield.AddComponent<Renderer>();
         shield.AddComponent<Shield>();
         b.shieldModel = shield.transform;

@@ -84,6 +84,14 @@ namespace UnityEngine
             return list;
         }
 
+        /// <summary>The Rigidbody a collider moves with: the nearest one on its object or above it.</summary>
+        static Rigidbody Body(Collider c)
+        {
+            for (Transform t = c.transform; t; t = t.parent)
+                if (t.GetComponent<Rigidbody>() != null) return t.GetComponent<Rigidbody>();
+            return null;
+        }
+
         static bool Overlap(Collider a, Collider b)
         {
             Vector3 ca = a.Center, cb = b.Center;
@@ -115,14 +123,14 @@ namespace UnityEngine
             {
                 Rigidbody rb = o.Live ? o.tr.GetComponent<Rigidbody>() : null;
                 if (rb == null || rb.isKinematic) continue;
-                List<Collider> own = all.Where(c => c.transform.root == o.tr.root).ToList();
+                List<Collider> own = all.Where(c => Body(c) == rb).ToList();
                 rb.velocity += gravity * Time.deltaTime;
                 Vector3 from = o.tr.position;
                 o.tr.position = from + rb.velocity * Time.deltaTime;
                 var hits = new List<(Collider, Collider)>();
                 foreach (Collider mine in own.Where(c => !c.isTrigger))
                     foreach (Collider other in all)
-                        if (!other.isTrigger && other.transform.root != o.tr.root && Overlap(mine, other)) hits.Add((mine, other));
+                        if (!other.isTrigger && Body(other) != rb && Overlap(mine, other)) hits.Add((mine, other));
                 if (hits.Count == 0) continue;
                 o.tr.position = from;
                 rb.velocity = Vector3.zero;
