@@ -31,7 +31,7 @@ public class EnemyTests
         return m.GetComponent<T>();
     }
 
-    public static void Call(object o, string method) { o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, null); }
+    internal static void Call(object o, string method) { o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, null); }
 
     [Fact]
     public void ShieldTakesHitsBeforeTheHullAndComesBackAfterItsCoolDown()
