@@ -88,7 +88,10 @@ namespace UnityEngine
         static Rigidbody Body(Collider c)
         {
             for (Transform t = c.transform; t; t = t.parent)
-                if (t.GetComponent<Rigidbody>() != null) return t.GetComponent<Rigidbody>();
+            {
+                Rigidbody rb = t.GetComponent<Rigidbody>();
+                if (rb != null) return rb;
+            }
             return null;
         }
 
@@ -118,19 +121,20 @@ namespace UnityEngine
         internal static void Simulate()
         {
             List<Collider> all = Colliders();
+            Dictionary<Collider, Rigidbody> body = all.ToDictionary(c => c, Body);
             var now = new HashSet<(Collider, Collider)>();
             foreach (GameObject o in Engine.objects.ToList())
             {
                 Rigidbody rb = o.Live ? o.tr.GetComponent<Rigidbody>() : null;
                 if (rb == null || rb.isKinematic) continue;
-                List<Collider> own = all.Where(c => Body(c) == rb).ToList();
+                List<Collider> own = all.Where(c => body[c] == rb).ToList();
                 rb.velocity += gravity * Time.deltaTime;
                 Vector3 from = o.tr.position;
                 o.tr.position = from + rb.velocity * Time.deltaTime;
                 var hits = new List<(Collider, Collider)>();
                 foreach (Collider mine in own.Where(c => !c.isTrigger))
                     foreach (Collider other in all)
-                        if (!other.isTrigger && Body(other) != rb && Overlap(mine, other)) hits.Add((mine, other));
+                        if (!other.isTrigger && body[other] != rb && Overlap(mine, other)) hits.Add((mine, other));
                 if (hits.Count == 0) continue;
                 o.tr.position = from;
                 rb.velocity = Vector3.zero;
