@@ -4,15 +4,31 @@ using Xunit;
 
 public class BonusTests
 {
-    /// <summary>"Game" with the given starting bonuses bought in the base editor, landed.</summary>
-    static Payload[] Crates(string building2, params int[] bonuses)
+    /// <summary>"Game" with the given starting bonuses bought in the base editor, dropped.</summary>
+    static Payload[] Dropped(string building2, params int[] bonuses)
     {
         Play.Start("Main Menu", ("playCount", 2), ("showTips", 0), ("Building2", building2 == null ? 2 : 1), ("Coins", 5000));
         Play.Click(100, 200);
         for (int i = 0; i < bonuses.Length; i++) UserData.selectedBonuses[i] = bonuses[i];
         Play.Click(707, 238);
-        Play.Wait(4.5f);
         return Play.Level.bonusHolder.GetComponentsInChildren<Payload>();
+    }
+
+    /// <summary>The same, landed.</summary>
+    static Payload[] Crates(string building2, params int[] bonuses)
+    {
+        Payload[] crates = Dropped(building2, bonuses);
+        Play.Wait(4.5f);
+        return crates;
+    }
+
+    [Fact]
+    public void StartingCratesThatOverlapStillLand()
+    {
+        Payload[] crates = Dropped(null, 0, 1, 2);
+        crates[1].transform.position = crates[0].transform.position + new Vector3(2, 0, 0);
+        Play.Wait(5);
+        Assert.All(crates, c => Assert.True(c.touchedGround && c.transform.position.y < 2.1f));
     }
 
     /// <summary>Clicks the crate, then lets the shot delay that the click sets run out.</summary>

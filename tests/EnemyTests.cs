@@ -39,14 +39,14 @@ public class EnemyTests
         LevelManager level = Play.Game();
         Building mine = Slot(level, 0);
         Play.Wait(0.1f);
-        Fire<Missle>(level, 0, new Vector3(-50, 25, 0), new Vector3(-50, 5, 0));
-        Play.Wait(1.5f);
+        Fire<Missle>(level, 0, new Vector3(-33.3f, 30, 2), new Vector3(-50, 0, 3));
+        Play.Wait(3);
         Assert.InRange(Field(mine, "shield"), 175, 190);
         Assert.Equal(275f, Field(mine, "health"));
         Fire<Missle>(level, 4, new Vector3(-50, 25, 0), new Vector3(-50, 5, 0));
         Play.Wait(1.5f);
         Assert.True(mine.shieldDown);
-        Assert.False(mine.shieldModel.collider.enabled, "DEBUG " + mine.shieldCooler + " " + Field(mine, "shield") + " " + mine.shieldModel.collider.isTrigger);
+        Assert.False(mine.shieldModel.collider.enabled);
         Fire<Missle>(level, 1, new Vector3(-50, 25, 0), new Vector3(-50, 5, 0));
         Play.Wait(2);
         Assert.Equal(175f, Field(mine, "health"));
@@ -75,9 +75,9 @@ public class EnemyTests
         Assert.Equal(90f, nuclear.transform.eulerAngles.x, 1);
         Object.Destroy(nuclear);
         GameObject shot = GameTests.Enemy(level, 2, new Vector3(0, 40, 0));
-        GameTests.Enemy(level, 0, new Vector3(13, 40, 0));
-        GameTests.Enemy(level, 0, new Vector3(-13, 40, 0));
-        Play.ClickAt(new Vector3(0, 40, 0));
+        GameTests.Enemy(level, 0, new Vector3(11, 37, 0));
+        GameTests.Enemy(level, 0, new Vector3(11, 43, 0));
+        Play.ClickAt(new Vector3(-9, 40, 0));
         Play.Wait(2.5f);
         Assert.Equal(0, level.missilesHolder.childCount);
         Assert.Equal(10, level.coins);
@@ -166,8 +166,8 @@ public class EnemyTests
     [Fact]
     public void KamikazeTakesTwoCounterHitsOrSixFlakAndGoesThroughShields()
     {
-        LevelManager level = Play.Game(("Building2", 5));
-        Play.Wait(1);
+        LevelManager level = Play.Game(("Building0", 2), ("Building2", 5));
+        Play.Wait(2);
         var flown = (GameObject)Object.Instantiate(level.kamikazePlane, level.kamikazeSpawns[0].position, level.kamikazeSpawns[0].rotation);
         flown.transform.parent = level.enemyHolder;
         Play.Wait(6);
@@ -179,7 +179,7 @@ public class EnemyTests
         Call(level, "SpawnKamikaze");
         Play.Wait(0.02f);
         Kamikaze k = level.enemyHolder.GetComponentInChildren<Kamikaze>();
-        while (k.transform.position.z > 14) Play.Wait(0.02f);
+        while (k.transform.position.z > 16) Play.Wait(0.02f);
         Play.ClickAt(k.transform.position);
         Play.Wait(0.22f);
         Play.ClickAt(k.transform.position);

@@ -216,7 +216,7 @@ public static class Scenes
             explosion = Explosion("Explosion"),
         };
         kit.scorePop.GetComponent<ScorePop>().duration = 0.5f;
-        kit.counterCollider = Burst<CounterCollider>("Counter Collider", "CounterHit", 6, 0.5f, kit).gameObject;
+        kit.counterCollider = Burst<CounterCollider>("Counter Collider", "CounterHit", 9, 0.5f, kit).gameObject;
 
         GameObject cam = Camera();
         cam.transform.position = new Vector3(0, 40, -78);
@@ -448,7 +448,7 @@ public static class Scenes
 
         AATower aa = Building<AATower>("AA Turret", 5, kit);
         aa.flakExpPrefab = Explosion("Flak Explosion");
-        aa.flakColliderPrefab = Burst<FlakCollider>("Flak Collider", "Flak", 6, 0.3f, kit).gameObject;
+        aa.flakColliderPrefab = Burst<FlakCollider>("Flak Collider", "Flak", 9, 0.3f, kit).gameObject;
         aa.fireRate = 2;
         aa.towerHead = Make("Tower Head", aa.transform, 0, 8).transform;
         aa.muzzles = new ParticleSystem[4];
@@ -495,7 +495,7 @@ public static class Scenes
         b.buildingModel = Model(go.transform);
         GameObject shield = Make("Shield", go.transform);
         shield.transform.localScale = new Vector3(20, 20, 20);
-        Sphere(shield, 0.375f, "Shield", false).center = new Vector3(0, 0.25f, 0);
+        Sphere(shield, 0.5f, "Shield", false).center = new Vector3(0, 0.25f, 0);
         shield.AddComponent<Renderer>();
         shield.AddComponent<Shield>();
         b.shieldModel = shield.transform;

@@ -116,8 +116,9 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in to.go.comps.OfType<MonoBehaviour>().ToList()) Engine.Invoke(mb, message, arg);
         }
 
-        /// <summary>One step: bodies fall until they meet a solid collider; overlapping pairs with a
-        /// trigger get OnTriggerEnter, then OnTriggerStay; a body's new contact gets OnCollisionEnter.</summary>
+        /// <summary>One step: bodies fall until they meet a solid collider that they did not already
+        /// overlap; overlapping pairs with a trigger get OnTriggerEnter, then OnTriggerStay; a body's
+        /// new contact gets OnCollisionEnter.</summary>
         internal static void Simulate()
         {
             List<Collider> all = Colliders();
@@ -127,14 +128,14 @@ namespace UnityEngine
             {
                 Rigidbody rb = o.Live ? o.tr.GetComponent<Rigidbody>() : null;
                 if (rb == null || rb.isKinematic) continue;
-                List<Collider> own = all.Where(c => body[c] == rb).ToList();
+                List<Collider> own = all.Where(c => body[c] == rb && !c.isTrigger).ToList();
+                Func<List<(Collider, Collider)>> overlaps = () => own.SelectMany(mine =>
+                    all.Where(other => !other.isTrigger && body[other] != rb && Overlap(mine, other)).Select(other => (mine, other))).ToList();
+                List<(Collider, Collider)> before = overlaps();
                 rb.velocity += gravity * Time.deltaTime;
                 Vector3 from = o.tr.position;
                 o.tr.position = from + rb.velocity * Time.deltaTime;
-                var hits = new List<(Collider, Collider)>();
-                foreach (Collider mine in own.Where(c => !c.isTrigger))
-                    foreach (Collider other in all)
-                        if (!other.isTrigger && body[other] != rb && Overlap(mine, other)) hits.Add((mine, other));
+                List<(Collider, Collider)> hits = overlaps().Except(before).ToList();
                 if (hits.Count == 0) continue;
                 o.tr.position = from;
                 rb.velocity = Vector3.zero;
