@@ -121,9 +121,9 @@ public class AATower : Building {
 		_dir = AngleDir (transform.forward, transform.position - aimPos, transform.up);
 		targetRotation = Quaternion.Euler(new Vector3(0, _ang*_dir-180, 0));
 		towerHead.localRotation = Quaternion.Slerp(towerHead.localRotation, targetRotation, Time.deltaTime*20);
-		// The y angles are compared with no wrap-around, so headings either side of 0 and 360 read
-		// as far apart.
-		angleDifference = Mathf.Round(towerHead.localRotation.eulerAngles.y - targetRotation.eulerAngles.y);
+		// The y angles are compared the short way round, so headings either side of 0 and 360 read
+		// as close.
+		angleDifference = Mathf.Round(Mathf.DeltaAngle(targetRotation.eulerAngles.y, towerHead.localRotation.eulerAngles.y));
 		angleDifference  = Mathf.Abs(angleDifference);
 		// A target whose parent is no longer a holder is treated as gone and replaced.
 		if (target.parent == missilesHolder || target.parent == enemyHolder) {

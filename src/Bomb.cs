@@ -28,8 +28,8 @@ public class Bomb : MonoBehaviour {
 		Init();
 		SetSpeed(levelManager.speedMultiplier);
 		transform.parent = levelManager.missilesHolder;
-		// The quaternion's y and z components are passed here as Euler angles.
-		targetRot = Quaternion.Euler(90f, transform.rotation.y, transform.rotation.z);
+		// Keeps the spawn heading and roll while pitching to point down.
+		targetRot = Quaternion.Euler(90f, transform.eulerAngles.y, transform.eulerAngles.z);
 	}
 	
 	public virtual void Update () {

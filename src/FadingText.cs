@@ -39,6 +39,8 @@ public class FadingText : MonoBehaviour
 		if (textHolder.childCount>0) {
 			Transform[] moveUp = textHolder.GetComponentsInChildren<Transform>();
 			foreach (Transform t in moveUp) {
+				// The holder itself comes first in the list; moving it would carry its children too.
+				if (t == textHolder) continue;
 				float newPos = t.position.y-0.04f;
 				t.position = new Vector3(t.position.x, newPos, t.position.z);
 			}

@@ -31,8 +31,11 @@ public class HomingMissile : Missle {
 	{
 		base.Init();
 		// base.Init must run first to pick the target. With no building available, target is null
-		// here.
-		transform.position = new Vector3(target.position.x, 95f, 0f);
-		transform.rotation = Quaternion.LookRotation(target.position - transform.position);
+		// here and the missile stays where it was spawned.
+		if(target)
+		{
+			transform.position = new Vector3(target.position.x, 95f, 0f);
+			transform.rotation = Quaternion.LookRotation(target.position - transform.position);
+		}
 	}
 }

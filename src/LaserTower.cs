@@ -50,6 +50,9 @@ public class LaserTower : Building {
 					}
 				}
 				else {
+					// A target destroyed under the beam stops it and starts the reload, as a kill does.
+					if (firing)
+						StopLaser();
 					SetTarget();
 				}
 			}
@@ -111,7 +114,7 @@ public class LaserTower : Building {
 	void Aim() {
 		Vector3 targetDir = target.position - laser.transform.position;
 		targetRotation = Quaternion.LookRotation(targetDir);
-		angleDifference = Mathf.Round(towerHead.localRotation.eulerAngles.y - targetRotation.eulerAngles.y);
+		angleDifference = Mathf.Round(Mathf.DeltaAngle(targetRotation.eulerAngles.y, towerHead.localRotation.eulerAngles.y));
 		angleDifference  = Mathf.Abs(angleDifference);
 		// Lasers only engage missiles; any other parent forces a new pick.
 		if (target.parent == missilesHolder) {

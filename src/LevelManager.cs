@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// Level controller. It places the player's buildings and starting bonuses, runs the timed waves,
@@ -204,13 +205,8 @@ public class LevelManager : MonoBehaviour
 				waveList.Add(i);
 			}
 		}
-		waveList.Sort(delegate(int x, int y)
-						{
-    						if (Random.value < 0.5f)
-    							return -1;
-    						else
-    							return 1;
-						});
+		// Each entry draws its random key once, so the order is a fair shuffle.
+		waveList=waveList.OrderBy(x => Random.value).ToList();
 		// The speed rises in steps as waves go on. Each check uses the number before it is
 		// increased below.
 		if(waveCount<9)

@@ -167,14 +167,14 @@ public class MainBuilding : Building
 	void AdjustAmmo(int _cap) {
 		// Divides by the live launcher count, which must be non-zero here; also refills ammo to
 		// the new capacity.
-		ammoCapacity = _cap/levelManager.launchers.Count;
+		ammoCapacity = (float)_cap/levelManager.launchers.Count;
 		ammoCount = Mathf.RoundToInt(ammoCapacity);
 		UpdateAmmo();
 	}
 
 	void AdjustAmmoCapacity(int _cap) {
 		if (levelManager.launchers.Count>0) {
-			ammoCapacity = _cap/levelManager.launchers.Count;
+			ammoCapacity = (float)_cap/levelManager.launchers.Count;
 		}
 	}
 
@@ -182,7 +182,7 @@ public class MainBuilding : Building
 	/// Only lowers ammo when it exceeds the new per-launcher capacity.
 	/// </summary>
 	void RemoveAmmo(int _cap) {
-		ammoCapacity = _cap/levelManager.launchers.Count;
+		ammoCapacity = (float)_cap/levelManager.launchers.Count;
 		if (ammoCount>ammoCapacity) {
 			ammoCount = Mathf.RoundToInt(ammoCapacity);
 		}

@@ -75,7 +75,7 @@ public class UserData {
 	/// <summary>
 	/// Arrays are reallocated, so references held to the old arrays keep the old values. The
 	/// defaults repeat the field initializers and must stay in sync with them. mute, sfxVolume and
-	/// selectedBonuses are left untouched.
+	/// selectedBonuses are left untouched, and while muted the volume stays off.
 	/// </summary>
 	public static void ResetData(){
 		coins = 0;
@@ -85,7 +85,7 @@ public class UserData {
 		bestScore = 0;
 		gotNewUpgrade = false;
 		showTips = true;
-		AudioListener.volume = 1.0f;
+		if(!mute) AudioListener.volume = 1.0f;
 		musicVolume = 1.0f;
 		healthUpgrade = 0;
 		shieldUpgrade = 0;
@@ -104,5 +104,9 @@ public class UserData {
 		bonusIntervalUpgrade = 0;
 		bonusCapacityUpgrade = 0;
 		missilesDestroyed = 0;
+		bombersDestroyed = 0;
+		kamikazesDestroyed = 0;
+		nuclearsDestroyed = 0;
+		waveReached = 0;
 	}
 }

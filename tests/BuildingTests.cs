@@ -23,7 +23,7 @@ public class BuildingTests
         Assert.Equal(20f, level.reloadRate);
         Assert.True(Play.Shows("Reload Rate Reduced"));
         Transform[] texts = GameObject.Find("_Center Texts").transform.GetComponentsInChildren<Transform>().Skip(1).ToArray();
-        Assert.Equal(0.08f, texts[3].position.y - texts[2].position.y, 3);
+        Assert.Equal(0.04f, texts[3].position.y - texts[2].position.y, 3);
         Play.Wait(3);
         Assert.False(Play.Shows("Reload Rate Reduced"));
         EnemyTests.Slot(level, 1).GotHit(1000);
@@ -59,6 +59,13 @@ public class BuildingTests
         Play.Wait(2);
         Assert.False(m.GetComponent<Missle>().alive);
         Assert.Equal(10, level.score);
+        level = Play.Game(("Building2", 5));
+        GameObject left = GameTests.Enemy(level, 0, new Vector3(-3, 30, 0)), above = GameTests.Enemy(level, 0, new Vector3(-0.01f, 75, 0));
+        Play.Wait(2.5f);
+        Assert.False(left.GetComponent<Missle>().alive);
+        above.transform.position = new Vector3(-0.01f, 60, 0);
+        Play.Wait(2.5f);
+        Assert.False(above.GetComponent<Missle>().alive);
         Assert.Empty(Play.Errors);
     }
 
@@ -89,6 +96,15 @@ public class BuildingTests
         Assert.True(m.GetComponent<Missle>().alive);
         Play.Wait(1.2f);
         Assert.False(m.GetComponent<Missle>().alive);
+        Assert.False(laser.laserLight.enabled);
+        SwarmMissle swarm = GameTests.Enemy(level, 3, new Vector3(10, 80, 0)).GetComponent<SwarmMissle>();
+        typeof(SwarmMissle).GetField("divisionAlt", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(swarm, 40f);
+        swarm.transform.position = new Vector3(10, 50, 0);
+        Play.Wait(2.5f);
+        Assert.True(laser.laserLight.enabled);
+        swarm.transform.position = new Vector3(10, 39, 0);
+        Play.Wait(0.2f);
+        Assert.False(swarm);
         Assert.False(laser.laserLight.enabled);
         Assert.Empty(Play.Errors);
     }

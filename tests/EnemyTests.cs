@@ -128,6 +128,10 @@ public class EnemyTests
         HeavyMissle heavy = Fire<HeavyMissle>(level, 1, new Vector3(0, 60, 0), Vector3.zero);
         Play.Wait(1);
         Assert.True(heavy.accel > 1.4f);
+        foreach (Building b in level.buildingsHolder.GetComponentsInChildren<Building>()) b.GotHit(5000);
+        m = (GameObject)Object.Instantiate(level.enemyPrefabs[5], new Vector3(0, 90, 0), Quaternion.identity);
+        Play.Wait(0.1f);
+        Assert.Equal(90f, m.transform.position.y);
         Assert.Empty(Play.Errors);
     }
 

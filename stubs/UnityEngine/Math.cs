@@ -236,6 +236,12 @@ namespace UnityEngine
         public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
         public static float Clamp01(float v) { return Clamp(v, 0, 1); }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+        /// <summary>The signed turn from current to target, the short way round (-180 to 180).</summary>
+        public static float DeltaAngle(float current, float target)
+        {
+            float d = (target - current) % 360;
+            return d > 180 ? d - 360 : d < -180 ? d + 360 : d;
+        }
         public static float PingPong(float t, float length)
         {
             float m = t % (length * 2);
