@@ -17,7 +17,7 @@ public class BaseExplosionCollider : ExplosionCollider
         {
             if (targetsHit < 5)
             {
-                comboPop.transform.localScale = comboPop.transform.localScale * ((float)targetsHit * 0.5F);
+                comboPop.transform.localScale = comboPop.transform.localScale * (targetsHit * 0.5F);
             }
             else
             {

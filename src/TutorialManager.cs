@@ -68,8 +68,8 @@ public class TutorialManager : MonoBehaviour
     {
         // The layout is drawn in an 800x450 space and stretched to fit the screen; the previous
         // GUI matrix is put back at the end.
-        scale.x = (float)Screen.width / originalWidth;
-        scale.y = (float)Screen.height / originalHeight;
+        scale.x = Screen.width / originalWidth;
+        scale.y = Screen.height / originalHeight;
         scale.z = 1;
         Matrix4x4 svMat = GUI.matrix;
         GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, scale);

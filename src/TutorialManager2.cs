@@ -59,8 +59,8 @@ public class TutorialManager2 : MonoBehaviour
 
     void OnGUI()
     {
-        scale.x = (float)Screen.width / originalWidth;
-        scale.y = (float)Screen.height / originalHeight;
+        scale.x = Screen.width / originalWidth;
+        scale.y = Screen.height / originalHeight;
         scale.z = 1;
         Matrix4x4 svMat = GUI.matrix;
         GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, scale);

@@ -116,8 +116,8 @@ public class UpgradesMenu : MonoBehaviour {
 		
 		// X and Y scale separately, so a screen with a different aspect ratio stretches the layout
 		// rather than letterboxing it.
-		scale.x = (float)Screen.width/originalWidth;
-		scale.y = (float)Screen.height/originalHeight;
+		scale.x = Screen.width/originalWidth;
+		scale.y = Screen.height/originalHeight;
 		scale.z = 1;
 		// The matrix is restored at the end of OnGUI so other GUI scripts keep the unscaled
 		// matrix.

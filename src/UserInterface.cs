@@ -95,16 +95,15 @@ public class UserInterface : MonoBehaviour {
     
     void OnGUI() {
 		
-		scale.x = (float)Screen.width/originalWidth;
-		scale.y = (float)Screen.height/originalHeight;
+		scale.x = Screen.width/originalWidth;
+		scale.y = Screen.height/originalHeight;
 		scale.z = 1;
 		var svMat = GUI.matrix;
 		GUI.matrix = Matrix4x4.TRS (Vector3.zero, Quaternion.identity, scale);
 		
 		GUI.Label (waveRect, levelManager.waveName, waveStyle); 
-		// The float cast avoids integer division. For example, 5 of 10 gives a 40-unit bar,
-		// right-aligned 10 units from the edge.
-		waveBarRect.width = (float)levelManager.breakDuration / levelManager.breakLength*80;
+		// For example, 5 of 10 gives a 40-unit bar, right-aligned 10 units from the edge.
+		waveBarRect.width = levelManager.breakDuration / levelManager.breakLength*80;
 		if (!levelManager.waveActive) {
 			waveBarRect.x = originalWidth - waveBarRect.width-10;
 			GUI.DrawTexture(waveBarRect, waveBar);
