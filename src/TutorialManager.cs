@@ -74,7 +74,7 @@ public class TutorialManager : MonoBehaviour
         Matrix4x4 svMat = GUI.matrix;
         GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, scale);
 
-        GUI.DrawTexture(new Rect(0, 0, 800, 450), background);
+        GUI.DrawTexture(new Rect(0, 0, originalWidth, originalHeight), background);
         GUI.Label(new Rect(115, 123, 570, 180), Lang.tutorialTexts[tutorialNo], tutorialStyle);
 
         if (tutorialNo < 10) GUI.DrawTexture(arrowRects[tutorialNo], tutorialArrows[tutorialNo]);
