@@ -117,9 +117,8 @@ public class Building : MonoBehaviour {
 	public void UpdateShieldBar() {
 		curShieldScale = shield/maxShield*100;
 		if (curShieldScale < 0) curShieldScale = 0;
-		float _strength = shieldModel.renderer.material.GetFloat("_Strength");
 		// The shader strength runs from 1 at an empty shield to 11 at full.
-		_strength = shield/maxShield*10+1;
+		float _strength = shield/maxShield*10+1;
 		shieldModel.renderer.material.SetFloat("_Strength", _strength);
 		shieldBar.localScale = new Vector3(curShieldScale/100*2, 1.5f, 1);
 	}

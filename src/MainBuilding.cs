@@ -91,8 +91,7 @@ public class MainBuilding : Building
 		GameObject missileTarget = Instantiate(missileTargetPrefab, new Vector3(_point.x, _point.y,0), missileTargetPrefab.transform.rotation) as GameObject;
 
 		ChangeBarrel();
-		Vector3 flashPos = barrelTip.position;
-		flashPos = barrelTip.position - (barrelTip.up*3.3f);
+		Vector3 flashPos = barrelTip.position - (barrelTip.up*3.3f);
 
 		GameObject missile;
 

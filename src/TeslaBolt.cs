@@ -92,8 +92,7 @@ public class TeslaBolt : MonoBehaviour
                 // Missiles at y 10 or lower are ignored.
                 if (enemy.transform.position.y > 10)
                 {
-                    Vector3 nearestTarget = enemy.transform.position;
-                    float dist = (nearestTarget - transform.position).sqrMagnitude;
+                    float dist = (enemy.transform.position - transform.position).sqrMagnitude;
                     if (dist < nearestDist)
                     {
                         target = enemy.transform;

@@ -76,8 +76,7 @@ public class TeslaCoil : Building
 		foreach (Transform t in targets) {
 			if (t.transform.parent == missilesHolder) {
 				if (t.transform.position.y>12) {
-					Vector3 tDir = t.transform.position;
-					float sqrMag = (tDir - transform.position).sqrMagnitude;
+					float sqrMag = (t.transform.position - transform.position).sqrMagnitude;
 					if (sqrMag<targetDist && sqrMag>300) {
 						target = t.transform;
 						targetDist = sqrMag;

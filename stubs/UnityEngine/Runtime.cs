@@ -103,7 +103,6 @@ namespace UnityEngine
         readonly Dictionary<string, object> props = new Dictionary<string, object>();
         public Texture mainTexture;
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public float GetFloat(string name) { object v; return props.TryGetValue(name, out v) ? (float)v : 0; }
         public void SetFloat(string name, float value) { props[name] = value; }
         public Color GetColor(string name) { object v; return props.TryGetValue(name, out v) ? (Color)v : Color.white; }
         public void SetColor(string name, Color value) { props[name] = value; }
