@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class TeslaBolt : MonoBehaviour
@@ -38,7 +37,7 @@ public class TeslaBolt : MonoBehaviour
 
     private Vector3 Randomize(Vector3 v3, float inaccuracy2)
     {
-        v3 += new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f)) * inaccuracy2;
+        v3 += new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f), Random.Range(-1f, 1f)) * inaccuracy2;
         v3.Normalize();
         return v3;
     }
@@ -51,7 +50,7 @@ public class TeslaBolt : MonoBehaviour
         {
             if (health > 0)
             {
-                health -= UnityEngine.Time.deltaTime;
+                health -= Time.deltaTime;
                 HideLaser();
                 if (missilesHolder.childCount > 0)
                 {
@@ -109,7 +108,7 @@ public class TeslaBolt : MonoBehaviour
         target.transform.parent = null;
         if (laserDuration > 0)
         {
-            laserDuration -= UnityEngine.Time.deltaTime;
+            laserDuration -= Time.deltaTime;
         }
         else
         {
@@ -148,7 +147,7 @@ public class TeslaBolt : MonoBehaviour
                 dir = Randomize(dir, inaccuracy);
                 // Random.Range takes its limits in either order, so this gives a step length
                 // between 1 and 2.
-                dir *= UnityEngine.Random.Range(arcLength * arcVariation, arcLength);
+                dir *= Random.Range(arcLength * arcVariation, arcLength);
                 dir += lastPoint;
                 laser.SetPosition(i, dir);
                 i++;
