@@ -908,11 +908,11 @@ public class LevelManager : MonoBehaviour
 		{
 			if(UserData.selectedBonuses[i]>-1)
 			{
-				Transform plane=Instantiate(payload,new Vector3(Random.Range(-45f,45f),67,20),Quaternion.Euler(Random.Range(-40f,40f),Random.Range(-40f,40f),Random.Range(-40f,40f)))as Transform;
-				plane.transform.parent=bonusHolder;
+				Transform crate=Instantiate(payload,new Vector3(Random.Range(-45f,45f),67,20),Quaternion.Euler(Random.Range(-40f,40f),Random.Range(-40f,40f),Random.Range(-40f,40f)))as Transform;
+				crate.transform.parent=bonusHolder;
 				// The bonus is passed as a type string. The receiver is optional, so a payload
 				// without Init still spawns.
-				plane.SendMessage("Init",SelectBonus(UserData.selectedBonuses[i]),SendMessageOptions.DontRequireReceiver);
+				crate.SendMessage("Init",SelectBonus(UserData.selectedBonuses[i]),SendMessageOptions.DontRequireReceiver);
 			}
 		}
 		// The selection is cleared so the chosen bonuses are used in this game only.
@@ -1297,7 +1297,7 @@ public class LevelManager : MonoBehaviour
 		}
 	}
 	/// <summary>
-	/// Clicking a bonus plane takes priority and uses up the shot delay. Otherwise, the nearest
+	/// Clicking a bonus crate takes priority and uses up the shot delay. Otherwise, the nearest
 	/// launcher with ammo fires, or an instant shot is used while that bonus has charges.
 	/// </summary>
 	void FireCounterMissile()
@@ -1315,15 +1315,15 @@ public class LevelManager : MonoBehaviour
 			{
 				if(Time.time > nextFireTime) 
 				{
-					RaycastHit hit1;
-					Ray ray1 = camera.ScreenPointToRay(Input.mousePosition);
-					if (Physics.Raycast(ray1, out hit1, 1000,screenMask.value)) 
+					RaycastHit screenHit;
+					Ray screenRay = camera.ScreenPointToRay(Input.mousePosition);
+					if (Physics.Raycast(screenRay, out screenHit, 1000,screenMask.value)) 
 					{
 						// Only points strictly between heights 8 and 72 are valid targets.
 						// Anything else shows the X cursor.
-						if(hit1.point.y>8)
+						if(screenHit.point.y>8)
 						{
-							if(hit1.point.y<72)
+							if(screenHit.point.y<72)
 							{
 								MainBuilding temp;
 								for(int i=0;i<launchers.Count;i++)
@@ -1331,7 +1331,7 @@ public class LevelManager : MonoBehaviour
 									temp=launchers[i];
 									if(temp.ammoCount>0)
 									{
-										temp.distanceToTarget=Vector3.Distance(temp.transform.position,hit1.point);
+										temp.distanceToTarget=Vector3.Distance(temp.transform.position,screenHit.point);
 									}
 									else
 									{
@@ -1344,7 +1344,7 @@ public class LevelManager : MonoBehaviour
 										}
 										else
 										{
-											temp.distanceToTarget=Vector3.Distance(temp.transform.position,hit1.point);
+											temp.distanceToTarget=Vector3.Distance(temp.transform.position,screenHit.point);
 										}
 									}
 								}
@@ -1357,7 +1357,7 @@ public class LevelManager : MonoBehaviour
 								temp=launchers[0];
 								if(temp.ammoCount>0||bonusAmmoActive)
 								{
-									temp.SendMessage("Fire",hit1.point,SendMessageOptions.DontRequireReceiver);
+									temp.SendMessage("Fire",screenHit.point,SendMessageOptions.DontRequireReceiver);
 									if(bonusTeslaActive&&teslaAmmo>0)
 									{
 										teslaAmmo--;
@@ -1387,22 +1387,22 @@ public class LevelManager : MonoBehaviour
 		{
 			if(Time.time > nextFireTime) 
 			{
-				RaycastHit hit1;
-				Ray ray1 = camera.ScreenPointToRay(Input.mousePosition);
-				if (Physics.Raycast(ray1, out hit1, 1000,screenMask.value)) 
+				RaycastHit screenHit;
+				Ray screenRay = camera.ScreenPointToRay(Input.mousePosition);
+				if (Physics.Raycast(screenRay, out screenHit, 1000,screenMask.value)) 
 				{
-					if(hit1.point.y>8)
+					if(screenHit.point.y>8)
 					{
-						if(hit1.point.y<72)
+						if(screenHit.point.y<72)
 						{
 							
-							GameObject counterMissileColider;
+							GameObject counterCollider;
 							// An instant shot skips the launchers. It places the hit collider and
 							// explosion straight at the target on the z = 0 plane.
-							counterMissileColider= Instantiate(counterColliderPrefap, new Vector3(hit1.point.x, hit1.point.y, 0), counterColliderPrefap.transform.rotation) as GameObject;
-							counterMissileColider.transform.parent=collidersHolder;
+							counterCollider= Instantiate(counterColliderPrefap, new Vector3(screenHit.point.x, screenHit.point.y, 0), counterColliderPrefap.transform.rotation) as GameObject;
+							counterCollider.transform.parent=collidersHolder;
 							ParticleSystem explosion;
-							explosion = Instantiate(explosionPrefab, new Vector3(hit1.point.x, hit1.point.y, 0), transform.rotation) as ParticleSystem;
+							explosion = Instantiate(explosionPrefab, new Vector3(screenHit.point.x, screenHit.point.y, 0), transform.rotation) as ParticleSystem;
 							explosion.transform.parent=FXHolder;
 							nextFireTime = Time.time + fireRate;
 							instaShotAmmo--;
@@ -1445,7 +1445,7 @@ public class LevelManager : MonoBehaviour
 	/// </summary>
 	void SpawnKamikaze()
 	{
-		GameObject missile;
+		GameObject plane;
 		int rand=Random.Range(0,buildings.Count);
 		Transform target;
 		if(attractors.Count>0)
@@ -1467,8 +1467,8 @@ public class LevelManager : MonoBehaviour
 			target=buildings[rand] as Transform;
 		}
 		Building building=target.GetComponent<Building>();
-		missile= Instantiate(kamikazePlane, kamikazeSpawns[building.pos].position,kamikazeSpawns[building.pos].rotation) as GameObject;
-		missile.transform.parent=enemyHolder;
+		plane= Instantiate(kamikazePlane, kamikazeSpawns[building.pos].position,kamikazeSpawns[building.pos].rotation) as GameObject;
+		plane.transform.parent=enemyHolder;
 	}
 	void SpawnMissiles(int _type)
 	{

@@ -35,9 +35,9 @@ public class TeslaBolt : MonoBehaviour
         DrawLaser();
 	}
 
-    private Vector3 Randomize(Vector3 v3, float inaccuracy2)
+    private Vector3 Randomize(Vector3 v3, float amount)
     {
-        v3 += new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f), Random.Range(-1f, 1f)) * inaccuracy2;
+        v3 += new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f), Random.Range(-1f, 1f)) * amount;
         v3.Normalize();
         return v3;
     }
@@ -117,10 +117,10 @@ public class TeslaBolt : MonoBehaviour
 
         if (!boltSpawned)
         {
-            GameObject gameObj = Instantiate(teslaBolt, teslaPos, teslaBolt.transform.rotation) as GameObject;
+            GameObject bolt = Instantiate(teslaBolt, teslaPos, teslaBolt.transform.rotation) as GameObject;
             // The spawned bolt is parented to this target, so it can chain from there to the next
             // missile.
-            gameObj.transform.parent = target;
+            bolt.transform.parent = target;
             boltSpawned = true;
         }
 

@@ -35,8 +35,8 @@ public class TeslaCoil : Building
 	/// <summary>
 	/// Jitters a direction by up to the given amount per axis and returns it as a unit vector.
 	/// </summary>
-	Vector3 Randomize(Vector3 v3, float inaccuracy2) {
-		v3 += new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f), Random.Range(-1f, 1f))*inaccuracy2;
+	Vector3 Randomize(Vector3 v3, float amount) {
+		v3 += new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f), Random.Range(-1f, 1f))*amount;
 		v3.Normalize();
 		return v3;
 	}
